@@ -1,0 +1,153 @@
+using System;
+using SelvatroCivil3DUtils;
+using SelvatroToCivil3DIEPlugin;
+
+namespace PellaNex
+{
+    public static class CSelvatroCivil3DSettingsWrapper
+    {
+        private const string ProgID = "SelvatroToCivil3DPlugin2015.CSelvatroToCivil3DSettingsImpl2015";
+
+        public static void Settings_SetDistanceUnits(int hSession, int units)
+        {
+            try
+            {
+                // get the instance of the com class
+                Autodesk.AutoCAD.Interop.AcadApplication objApp = Services.GetAcadInstance();
+                if (objApp != null)
+                {
+                    // get the interface object
+                    object objObject = objApp.GetInterfaceObject(ProgID);
+                    if (objObject != null)
+                    {
+                        // create the interface type
+                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        // call the interface method
+                        com_obj.Settings_SetDistanceUnits(hSession, units);
+                    }
+                }
+            }
+            // make sure that exceptions are not passed behind the .NET boundary
+            catch (Exception e)
+            {
+                string s;
+                s = "Settings_SetDistanceUnits failed: " + e.Message;
+                Trace.Message(s);
+            }
+        }
+
+        public static void Settings_SetAngleUnits(int hSession, int units)
+        {
+            try
+            {
+                // get the instance of the com class
+                Autodesk.AutoCAD.Interop.AcadApplication objApp = Services.GetAcadInstance();
+                if (objApp != null)
+                {
+                    // get the interface object
+                    object objObject = objApp.GetInterfaceObject(ProgID);
+                    if (objObject != null)
+                    {
+                        // create the interface type
+                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        // call the interface method
+                        com_obj.Settings_SetAngleUnits(hSession, units);
+                    }
+                }
+            }
+            // make sure that exceptions are not passed behind the .NET boundary
+            catch (Exception e)
+            {
+                string s;
+                s = "Settings_SetAngleUnits failed: " + e.Message;
+                Trace.Message(s);
+            }
+        }
+
+        public static void GlobalSettings_SetTextSize(int hSession, double text_size)
+        {
+            try
+            {
+                // get the instance of the com class
+                Autodesk.AutoCAD.Interop.AcadApplication objApp = Services.GetAcadInstance();
+                if (objApp != null)
+                {
+                    // get the interface object
+                    object objObject = objApp.GetInterfaceObject(ProgID);
+                    if (objObject != null)
+                    {
+                        // create the interface type
+                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        // call the interface method
+                        com_obj.GlobalSettings_SetTextSize(hSession, text_size);
+                    }
+                }
+            }
+            // make sure that exceptions are not passed behind the .NET boundary
+            catch (Exception e)
+            {
+                string s;
+                s = "GlobalSettings_SetTextSize failed: " + e.Message;
+                Trace.Message(s);
+            }
+        }
+
+        public static void Settings_GetDistanceUnits(int hSession, out int units)
+        {
+            units = 0;
+            try
+            {
+                // get the instance of the com class
+                Autodesk.AutoCAD.Interop.AcadApplication objApp = Services.GetAcadInstance();
+                if (objApp != null)
+                {
+                    // get the interface object
+                    object objObject = objApp.GetInterfaceObject(ProgID);
+                    if (objObject != null)
+                    {
+                        // create the interface type
+                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        // call the interface method
+                        com_obj.Settings_GetDistanceUnits(hSession, ref units);
+                    }
+                }
+            }
+            // make sure that exceptions are not passed behind the .NET boundary
+            catch (Exception e)
+            {
+                string s;
+                s = "Settings_GetDistanceUnits failed: " + e.Message;
+                Trace.Message(s);
+            }
+        }
+
+        public static void Settings_GetAngleUnits(int hSession, out int units)
+        {
+            units = 0;
+            try
+            {
+                // get the instance of the com class
+                Autodesk.AutoCAD.Interop.AcadApplication objApp = Services.GetAcadInstance();
+                if (objApp != null)
+                {
+                    // get the interface object
+                    object objObject = objApp.GetInterfaceObject(ProgID);
+                    if (objObject != null)
+                    {
+                        // create the interface type
+                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        // call the interface method
+                        com_obj.Settings_GetAngleUnits(hSession, ref units);
+                    }
+                }
+            }
+            // make sure that exceptions are not passed behind the .NET boundary
+            catch (Exception e)
+            {
+                string s;
+                s = "Settings_GetAngleUnits failed: " + e.Message;
+                Trace.Message(s);
+            }
+        }
+    }
+}
