@@ -1,6 +1,6 @@
 using System;
 
-using ISelvatroToCivil3D = SelvatroToCivil3DPlugin.ISelvatroToCivil3DImportExportPlugin;
+using ISelvatroToCivil3D = PellaNex.ISelvatroToCivil3DAPI;
 using CTrace = SelvatroToCivil3DIEPlugin.Trace;
 
 namespace PellaNex
@@ -52,7 +52,7 @@ namespace PellaNex
                     if (wrapper_object != null)
                     {
                         ISelvatroToCivil3D wrapper = (ISelvatroToCivil3D)wrapper_object;
-                        id = wrapper.AeccPoint_Create(hSession, point_name, layer_name, description, n, e, h, color, style);
+                        id = wrapper.AeccPoint_Create_2(hSession, point_name, layer_name, description, n, e, h, color, style);
                     }
                 }
             }
@@ -208,7 +208,7 @@ namespace PellaNex
                     if (wrapper_object != null)
                     {
                         ISelvatroToCivil3D wrapper = (ISelvatroToCivil3D)wrapper_object;
-                        id = wrapper.Polyline_Create(hSession, name, layer_name, code_name, color, style, width, use3d);
+                        id = wrapper.Polyline_Create_2(hSession, name, layer_name, code_name, color, style, width, use3d);
                     }
                 }
             }
@@ -462,7 +462,7 @@ namespace PellaNex
                     if (wrapper_object != null)
                     {
                         ISelvatroToCivil3D wrapper = (ISelvatroToCivil3D)wrapper_object;
-                        res = wrapper.Layer_Create(hSession, name, color, line_style, line_width, point_symbol, area_fill_style, area_transparency);
+                        res = wrapper.Layer_Create_2(hSession, name, color, line_style, line_width, point_symbol, area_fill_style, area_transparency);
                     }
                 }
             }

@@ -21,7 +21,7 @@ namespace PellaNex
                     if (objObject != null)
                     {
                         // create the interface type
-                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        ISelvatroToCivil3DAPI com_obj = (ISelvatroToCivil3DAPI)objObject;
                         // call the interface method
                         com_obj.Settings_SetDistanceUnits(hSession, units);
                     }
@@ -49,7 +49,7 @@ namespace PellaNex
                     if (objObject != null)
                     {
                         // create the interface type
-                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        ISelvatroToCivil3DAPI com_obj = (ISelvatroToCivil3DAPI)objObject;
                         // call the interface method
                         com_obj.Settings_SetAngleUnits(hSession, units);
                     }
@@ -77,7 +77,7 @@ namespace PellaNex
                     if (objObject != null)
                     {
                         // create the interface type
-                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        ISelvatroToCivil3DAPI com_obj = (ISelvatroToCivil3DAPI)objObject;
                         // call the interface method
                         com_obj.GlobalSettings_SetTextSize(hSession, text_size);
                     }
@@ -106,9 +106,9 @@ namespace PellaNex
                     if (objObject != null)
                     {
                         // create the interface type
-                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        ISelvatroToCivil3DAPI com_obj = (ISelvatroToCivil3DAPI)objObject;
                         // call the interface method
-                        com_obj.Settings_GetDistanceUnits(hSession, ref units);
+                        com_obj.Settings_GetDistanceUnits(hSession, out units);
                     }
                 }
             }
@@ -135,9 +135,9 @@ namespace PellaNex
                     if (objObject != null)
                     {
                         // create the interface type
-                        SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings com_obj = (SelvatroToCivil3DPlugin.ISelvatroToCivil3DSettings)objObject;
+                        ISelvatroToCivil3DAPI com_obj = (ISelvatroToCivil3DAPI)objObject;
                         // call the interface method
-                        com_obj.Settings_GetAngleUnits(hSession, ref units);
+                        com_obj.Settings_GetAngleUnits(hSession, out units);
                     }
                 }
             }

@@ -75,6 +75,7 @@ namespace PellaNex
         void Circle_GetObjectIdCollection(int hSession, out IEnumerator array);
         void Circle_Get(int hSession, Int64 id, out string name, out string layer_name, out double center_n, out double center_e, out double center_h, out double radius, out int color, out int style, out int width);
 
+        Int64 TopsurvPolylineBlock_Create(int hSession, string name, string layer_name, double n, double e, double h, bool use3d, out Int64 hLine);
         Int64 TopsurvPolylineBlock_Create(int hSession, string name, string layer_name, double n, double e, double h, int color, int style, int width, bool use3d, out Int64 hLine);
         Int64 TopsurvArcBlock_Create(int hSession, string name, string layer_name, double n, double e, double h, double radius, double startAngle, double endAngle, int color, int style, int width, out Int64 hLine);
         Int64 TopsurvCircleBlock_Create(int hSession, string name, string layer_name, double n, double e, double h, double radius, int color, int style, int width, out Int64 hLine);

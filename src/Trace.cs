@@ -1,0 +1,10 @@
+namespace SelvatroToCivil3DIEPlugin
+{
+    public static class Trace
+    {
+        public static void Message(string msg)
+        {
+            System.Diagnostics.Trace.WriteLine(msg);
+        }
+    }
+}
