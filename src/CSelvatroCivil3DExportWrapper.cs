@@ -615,7 +615,27 @@ namespace PellaNex
 
         public static long Alignment_Create(int hSession, string name, string layer_name)
         {
-            return 0;
+            long id = 0;
+            try
+            {
+                Autodesk.AutoCAD.Interop.AcadApplication acad = SelvatroCivil3DUtils.Services.GetAcadInstance();
+                if (acad != null)
+                {
+                    object wrapper_object = acad.GetInterfaceObject(ProgID);
+                    if (wrapper_object != null)
+                    {
+                        ISelvatroToCivil3D wrapper = (ISelvatroToCivil3D)wrapper_object;
+                        id = wrapper.Alignment_Create(hSession, name, layer_name);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string msg = "Alignment_Create failed: " + ex.Message + "; name = " + name + "; layer_name = " + layer_name;
+                CTrace.Message(msg);
+            }
+
+            return id;
         }
 
         /*********************************/
@@ -624,7 +644,27 @@ namespace PellaNex
 
         public static long Corridor_Create(int hSession, string name, string layer_name)
         {
-            return 0;
+            long id = 0;
+            try
+            {
+                Autodesk.AutoCAD.Interop.AcadApplication acad = SelvatroCivil3DUtils.Services.GetAcadInstance();
+                if (acad != null)
+                {
+                    object wrapper_object = acad.GetInterfaceObject(ProgID);
+                    if (wrapper_object != null)
+                    {
+                        ISelvatroToCivil3D wrapper = (ISelvatroToCivil3D)wrapper_object;
+                        id = wrapper.Corridor_Create(hSession, name, layer_name);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                string msg = "Corridor_Create failed: " + ex.Message + "; name = " + name + "; layer_name = " + layer_name;
+                CTrace.Message(msg);
+            }
+
+            return id;
         }
 
         /*********************************/

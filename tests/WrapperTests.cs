@@ -134,6 +134,16 @@ namespace PellaNex.Tests
         }
 
         [Fact]
+        public void Alignment_and_corridor_arrive_with_name_and_layer()
+        {
+            long alignment = CSelvatroCivil3DExportWrapper.Alignment_Create(hSession, "CL", "ROAD");
+            long corridor = CSelvatroCivil3DExportWrapper.Corridor_Create(hSession, "MAIN", "ROAD");
+
+            Assert.Equal(("CL", "ROAD"), (Drawing.Get(alignment, "Alignment").Name, Drawing.Get(alignment, "Alignment").Layer));
+            Assert.Equal(("MAIN", "ROAD"), (Drawing.Get(corridor, "Corridor").Name, Drawing.Get(corridor, "Corridor").Layer));
+        }
+
+        [Fact]
         public void Point_blocks_insert_their_definitions()
         {
             long topsurv = CSelvatroCivil3DExportWrapper.TopsurvPointBlock_Create(hSession, "T1", "BLOCKS", 1, 2, 3);

@@ -287,8 +287,11 @@ namespace SelvatroToCivil3DPlugin2015
         /*     Alignments, corridors     */
         /*********************************/
 
-        public long Alignment_Create(int hSession, string name, string layer_name) => throw new NotSupportedException();
-        public long Corridor_Create(int hSession, string name, string layer_name) => throw new NotSupportedException();
+        public long Alignment_Create(int hSession, string name, string layer_name)
+            => Drawing.Add(new Entity { Kind = "Alignment", Name = name, Layer = layer_name });
+
+        public long Corridor_Create(int hSession, string name, string layer_name)
+            => Drawing.Add(new Entity { Kind = "Corridor", Name = name, Layer = layer_name });
 
         /*********************************/
         /*          Attributes           */
