@@ -1,5 +1,5 @@
 // Stand-in for AutoCAD's COM interop (Autodesk.AutoCAD.Interop): the running AutoCAD,
-// with only the members that PellaNex calls. AutoCAD Civil 3D cannot run here.
+// with only the members that PellaNex calls. AutoCAD Civil 3D is not started.
 using System;
 using System.Reflection;
 

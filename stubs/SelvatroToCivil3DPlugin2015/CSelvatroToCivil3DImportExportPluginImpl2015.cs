@@ -1,4 +1,4 @@
-// Stand-in for the Selvatro plug-in as loaded in AutoCAD Civil 3D 2015, which cannot run here:
+// Stand-in for the Selvatro plug-in as loaded in AutoCAD Civil 3D 2015, which is not started:
 // the objects that AutoCAD hands out for the plug-in's two ProgIDs, working on the in-memory Drawing.
 // Members that no wrapper calls throw NotSupportedException.
 using System;

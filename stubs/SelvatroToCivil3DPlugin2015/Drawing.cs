@@ -1,4 +1,4 @@
-// Stand-in for the drawing open in AutoCAD Civil 3D, which cannot run here:
+// Stand-in for the drawing open in AutoCAD Civil 3D, which is not started:
 // the one drawing that the Selvatro plug-in works on, kept in memory.
 using System;
 using System.Collections.Generic;
