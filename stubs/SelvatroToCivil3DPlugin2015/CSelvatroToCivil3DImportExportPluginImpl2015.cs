@@ -3,6 +3,7 @@
 // Members that no wrapper calls throw NotSupportedException.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using PellaNex;
 using SelvatroToCivil3DPlugin;
 
@@ -181,23 +182,14 @@ namespace SelvatroToCivil3DPlugin2015
         private static long Insert(string block_name, string name, string layer_name, double n, double e, double h, params long[] members)
         {
             return Drawing.Add(new Entity { Kind = "BlockReference", Block = Drawing.Definition("Block", block_name), Name = name, Layer = layer_name,
-                N = n, E = e, H = h, Members = new System.Collections.Generic.List<long>(members) });
+                N = n, E = e, H = h, Members = new List<long>(members) });
         }
 
         /*********************************/
         /*             Layers            */
         /*********************************/
 
-        public long Layer_Create(int hSession, string name)
-        {
-            if (!Drawing.Layers.TryGetValue(name, out long id))
-            {
-                id = Drawing.Add(new Entity { Kind = "Layer", Name = name });
-                Drawing.Layers.Add(name, id);
-            }
-
-            return id;
-        }
+        public long Layer_Create(int hSession, string name) => Drawing.Named(Drawing.Layers, "Layer", name);
 
         public long Layer_Create_2(int hSession, string name, int color, int line_style, int line_width, int point_symbol, int area_fill_style, int area_transparency)
         {

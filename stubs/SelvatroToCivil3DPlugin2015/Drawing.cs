@@ -55,12 +55,15 @@ namespace SelvatroToCivil3DPlugin2015
         }
 
         // the block or style definition of that name, made on first use
-        public static long Definition(string kind, string name)
+        public static long Definition(string kind, string name) => Named(Definitions, kind, name);
+
+        // the entity that names holds under that name, made on first use
+        public static long Named(Dictionary<string, long> names, string kind, string name)
         {
-            if (!Definitions.TryGetValue(name, out long id))
+            if (!names.TryGetValue(name, out long id))
             {
                 id = Add(new Entity { Kind = kind, Name = name });
-                Definitions.Add(name, id);
+                names.Add(name, id);
             }
 
             return id;
