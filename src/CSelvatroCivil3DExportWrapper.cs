@@ -1079,7 +1079,7 @@ namespace PellaNex
 
         public static int Utility_GetByLayerFlag32()
         {
-            return (int) WrapperMethodCall("Utility_GetByLayerFlag32", null);
+            return (int?) WrapperMethodCall("Utility_GetByLayerFlag32", null) ?? 0;
         }
 
         public static int Utility_GetByCodeFlag32()
@@ -1108,7 +1108,7 @@ namespace PellaNex
 
         public static int Utility_GetByMask32()
         {
-            return (int) WrapperMethodCall("Utility_GetByMask32", null);
+            return (int?) WrapperMethodCall("Utility_GetByMask32", null) ?? 0;
         }
 
         public static object WrapperMethodCall(string method_name, object[] args)

@@ -1,4 +1,6 @@
+using System;
 using System.Diagnostics;
+using System.Reflection;
 using System.Text;
 using PellaNex;
 using SelvatroToCivil3DPlugin2015;
@@ -226,6 +228,18 @@ namespace PellaNex.Tests
             Assert.Equal(CSelvatroToCivil3DImportExportPluginImpl2015.ByCodeFlag, CSelvatroCivil3DExportWrapper.Utility_GetByCodeFlag32());
             Assert.Equal(CSelvatroToCivil3DImportExportPluginImpl2015.ByLayerFlag | CSelvatroToCivil3DImportExportPluginImpl2015.ByCodeFlag,
                 CSelvatroCivil3DExportWrapper.Utility_GetByMask32());
+
+            FieldInfo acad_instance = typeof(SelvatroCivil3DUtils.Services).GetField("acad_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            acad_instance.SetValue(null, new NotRunningAcad());
+            try
+            {
+                Assert.Equal(0, CSelvatroCivil3DExportWrapper.Utility_GetByLayerFlag32());
+                Assert.Equal(0, CSelvatroCivil3DExportWrapper.Utility_GetByMask32());
+            }
+            finally
+            {
+                acad_instance.SetValue(null, null);
+            }
         }
 
         [Fact]
@@ -257,6 +271,12 @@ namespace PellaNex.Tests
             Assert.Contains("Surface_AddPoints failed: eInvalidObjectId", traced);
             Assert.Contains("Utility_NoSuchCall failed: ", traced);
             Assert.DoesNotContain("Polyline_Set", traced);
+        }
+
+        private sealed class NotRunningAcad : Autodesk.AutoCAD.Interop.AcadApplication
+        {
+            public bool Visible { get; set; }
+            public object GetInterfaceObject(string ProgID) => throw new InvalidOperationException("AutoCAD is not running");
         }
 
         private sealed class TraceRecorder : TraceListener
