@@ -30,9 +30,7 @@ namespace PellaNex
             // make sure that exceptions are not passed behind the .NET boundary
             catch (Exception e)
             {
-                string s;
-                s = "Settings_SetDistanceUnits failed: " + e.Message;
-                Trace.Message(s);
+                Trace.Message("Settings_SetDistanceUnits failed: " + e.Message);
             }
         }
 
@@ -58,9 +56,7 @@ namespace PellaNex
             // make sure that exceptions are not passed behind the .NET boundary
             catch (Exception e)
             {
-                string s;
-                s = "Settings_SetAngleUnits failed: " + e.Message;
-                Trace.Message(s);
+                Trace.Message("Settings_SetAngleUnits failed: " + e.Message);
             }
         }
 
@@ -86,9 +82,7 @@ namespace PellaNex
             // make sure that exceptions are not passed behind the .NET boundary
             catch (Exception e)
             {
-                string s;
-                s = "GlobalSettings_SetTextSize failed: " + e.Message;
-                Trace.Message(s);
+                Trace.Message("GlobalSettings_SetTextSize failed: " + e.Message);
             }
         }
 
@@ -115,9 +109,7 @@ namespace PellaNex
             // make sure that exceptions are not passed behind the .NET boundary
             catch (Exception e)
             {
-                string s;
-                s = "Settings_GetDistanceUnits failed: " + e.Message;
-                Trace.Message(s);
+                Trace.Message("Settings_GetDistanceUnits failed: " + e.Message);
             }
         }
 
@@ -144,9 +136,7 @@ namespace PellaNex
             // make sure that exceptions are not passed behind the .NET boundary
             catch (Exception e)
             {
-                string s;
-                s = "Settings_GetAngleUnits failed: " + e.Message;
-                Trace.Message(s);
+                Trace.Message("Settings_GetAngleUnits failed: " + e.Message);
             }
         }
     }
