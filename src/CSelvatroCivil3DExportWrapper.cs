@@ -164,7 +164,7 @@ namespace PellaNex
         }
 
         /*********************************/
-        /*          Polynes              */
+        /*          Polylines            */
         /*********************************/
         /**
         *    Polyline_Create
@@ -529,7 +529,7 @@ namespace PellaNex
 
 
         /*********************************/
-        /*            PolyFaceMehes      */
+        /*            PolyFaceMeshes     */
         /*********************************/
         public static long PolyFaceMesh_Create(int hSession, string layer_name)
         {
